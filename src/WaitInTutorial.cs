@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class WaitInTutorial : CustomYieldInstruction {
+         
+        private float waitTime;
+        private bool b = true;
+        public WaitInTutorial(float time)
+        {
+            // b is decided once here. A time of zero or less makes it false, so the wait ends at
+            // once.
+            waitTime = Time.realtimeSinceStartup + time;
+            if (Time.realtimeSinceStartup < waitTime)
+            {
+                b = true;
+            } else {
+                b = false;
+            }
+        }
+        public override bool keepWaiting
+        {
+            get
+            {
+                return b;
+            }
+        }
+    }
