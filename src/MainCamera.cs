@@ -41,10 +41,12 @@ public class MainCamera : MonoBehaviour {
 
 	public void ToggleTV(bool set)
 	{
+		tv.enabled = set;
 	}
 
 	public void ToggleVig(bool set)
 	{
+		vig.enabled = set;
 	}
 
 	public void ChangeToBlue()
