@@ -290,7 +290,7 @@ public static class Scenes {
 
         var blocks = new ColorBlock[5];
         for (int i = 0; i < 5; i++) {
-            ColorBlock block = blocks[i] = Solid<ColorBlock>("Pad " + names[i], new Vector3(columns[i], -0.2f, -6), new Vector3(1.2f, 0.4f, 1.2f), paints[i]);
+            ColorBlock block = blocks[i] = Solid<ColorBlock>("Pad " + names[i], new Vector3(columns[i], -0.3f, -6), new Vector3(1.2f, 0.4f, 1.2f), paints[i]);
             block.originalMaterial = paints[i];
             block.originalColor = colours[i];
             block.splatSFX = Tone("Splat " + names[i], 250 + 50 * i);

@@ -204,6 +204,7 @@ public class LevelController : MonoBehaviour {
             // Cleared before showing the offer so a second EndRun during slow motion goes straight
             // to the real end.
             RETRY_AVAILABLE = false;
+            StartCoroutine(TakeThumbnail());
             EnterSlowMotion();
             MusicController.mc.EndPanelSnapshot();
             if (!Controller.control.removeAds) {
@@ -299,7 +300,7 @@ public class LevelController : MonoBehaviour {
             case ShowResult.Failed:
                 // On failure time stays paused and the counter is not reset; the ad panel's failed
                 // state takes over from here.
-                adPanel.ShowAdFailed();
+                StartCoroutine(adPanel.ShowAdFailed());
                 Debug.LogError("Video failed to show.");
                 GameAnalyticsSDK.GameAnalytics.NewDesignEvent("WatchAd:Skippable:Failed");
                 break;

@@ -6,8 +6,7 @@ public class WaitInTutorial : CustomYieldInstruction {
         private bool b = true;
         public WaitInTutorial(float time)
         {
-            // b is decided once here. A time of zero or less makes it false, so the wait ends at
-            // once.
+            // A time of zero or less makes b false, so the wait ends at once.
             waitTime = Time.realtimeSinceStartup + time;
             if (Time.realtimeSinceStartup < waitTime)
             {
@@ -20,7 +19,7 @@ public class WaitInTutorial : CustomYieldInstruction {
         {
             get
             {
-                return b;
+                return b && Time.realtimeSinceStartup < waitTime;
             }
         }
     }

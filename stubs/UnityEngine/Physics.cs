@@ -14,10 +14,11 @@ namespace UnityEngine {
         public bool isKinematic, useGravity = true;
         public float mass = 1;
         public RigidbodyConstraints constraints;
-        [NonSerialized] internal Vector3 force, torque;
+        [NonSerialized] internal Vector3 force, torque, moved;
 
-        public void AddForce(Vector3 force) { this.force += force; }
-        public void AddTorque(Vector3 torque) { this.torque += torque; }
+        // A kinematic body takes no force.
+        public void AddForce(Vector3 force) { if (!isKinematic) this.force += force; }
+        public void AddTorque(Vector3 torque) { if (!isKinematic) this.torque += torque; }
         public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
     }
 
@@ -89,10 +90,12 @@ namespace UnityEngine {
                     if (rb.useGravity) rb.velocity.y += gravity * h;
                     rb.velocity += rb.force / rb.mass * h;
                     rb.angularVelocity += rb.torque / rb.mass * h;
-                    rb.transform.position += rb.velocity * h;
+                    rb.moved = rb.velocity * h;
+                    rb.transform.position += rb.moved;
                     float spin = rb.angularVelocity.magnitude;
                     if (spin > 0) rb.transform.rotation = Quaternion.AngleAxis(spin * h * Mathf.Rad2Deg, rb.angularVelocity) * rb.transform.rotation;
                 }
+                else rb.moved = Vector3.zero;
                 rb.force = rb.torque = Vector3.zero;
             }
             Collider[] colliders = Live<Collider>().Where(c => c.enabled).ToArray();
@@ -129,16 +132,23 @@ namespace UnityEngine {
             return true;
         }
 
+        // Pushes out along the shallowest of the axes on which the two were apart before this step,
+        // back towards the side each came from.
         static void Separate(Collider a, Rigidbody ra, Collider b, Rigidbody rb) {
             bool moveA = ra != null && !ra.isKinematic, moveB = rb != null && !rb.isKinematic;
             if (!moveA && !moveB) return;
+            Vector3 before = a.Center - (moveA ? ra.moved : Vector3.zero) - (b.Center - (moveB ? rb.moved : Vector3.zero));
             int axis = 0;
             float depth = float.MaxValue;
-            for (int k = 0; k < 3; k++) {
-                float d = Math.Min(a.Max[k], b.Max[k]) - Math.Max(a.Min[k], b.Min[k]);
-                if (d < depth) { depth = d; axis = k; }
+            for (int pass = 0; pass < 2 && depth == float.MaxValue; pass++) {
+                for (int k = 0; k < 3; k++) {
+                    float d = Math.Min(a.Max[k], b.Max[k]) - Math.Max(a.Min[k], b.Min[k]);
+                    bool apart = Math.Abs(before[k]) >= a.HalfSize[k] + b.HalfSize[k];
+                    if (d < depth && (apart || pass == 1)) { depth = d; axis = k; }
+                }
             }
-            float away = a.Center[axis] >= b.Center[axis] ? 1 : -1, share = moveA && moveB ? 0.5f : 1;
+            float side = Math.Abs(before[axis]) > 1e-5f ? before[axis] : a.Center[axis] - b.Center[axis];
+            float away = side >= 0 ? 1 : -1, share = moveA && moveB ? 0.5f : 1;
             if (moveA) Push(ra, axis, away * depth * share);
             if (moveB) Push(rb, axis, -away * depth * share);
         }
