@@ -18,7 +18,10 @@ public static class Program {
         Console.WriteLine("Keys: a, d, s move and slam; left and right arrows turn the menu cube; Enter plays or taps the tutorial text;");
         Console.WriteLine("      t tutorial; r retry and m menu on the end panel; w watch an ad and f free continue; q quits.");
         Console.WriteLine("Data folder: " + Host.dataPath);
-        Host.textChanged += text => Console.WriteLine("[" + text.name + "] " + text.text);
+        // The frame-time counter changes ten times a second, so it is left out of the printout.
+        Host.textChanged += text => {
+            if (!text.GetComponent<FPSDisplay>()) Console.WriteLine("[" + text.name + "] " + text.text);
+        };
 
         var keys = new ConcurrentQueue<ConsoleKeyInfo>();
         if (!Console.IsInputRedirected) {
