@@ -82,16 +82,20 @@ static class Play {
         }
     }
 
-    // The web, as this machine's proxy: it answers every request, or holds it open.
-    public static IDisposable Network(bool answers) {
+    public enum Web { Answers, Holds, Refuses }
+
+    // The web, as a proxy on this machine: it answers every request, holds it open, or is not there.
+    public static IDisposable Network(Web web) {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        if (web == Web.Refuses) listener.Stop();
         var held = new List<TcpClient>();
-        Task.Run(async () => {
+        if (web != Web.Refuses) Task.Run(async () => {
             while (true) {
                 TcpClient client = await listener.AcceptTcpClientAsync();
                 held.Add(client);
-                if (!answers) continue;
+                if (web == Web.Holds) continue;
                 NetworkStream stream = client.GetStream();
                 await stream.ReadAsync(new byte[8192]);
                 await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
@@ -99,7 +103,7 @@ static class Play {
             }
         });
         IWebProxy system = HttpClient.DefaultProxy;
-        HttpClient.DefaultProxy = new WebProxy("http://localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+        HttpClient.DefaultProxy = new WebProxy("http://localhost:" + port);
         return new Undo(() => {
             HttpClient.DefaultProxy = system;
             listener.Stop();

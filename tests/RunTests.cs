@@ -311,27 +311,16 @@ public class RunTests {
         Assert.Equal(Scenes.Menu, Play.Scene);
     }
 
-    [Fact]
-    public void FromTheFifthSessionARunEndWithoutAnAdAsksForARating() {
-        Play.Gameplay(setup: () => Controller.control.sessionCount = 5);
-        LevelController.lc.EndRun();
-        MobileNativeRateUs.open.Answer(MNDialogResult.REMIND);
-        Assert.Equal(0, Play.Saved.sessionCount);
-        Assert.False(Controller.control.hasRated);
-        Host.Load(Scenes.Gameplay);
-        Play.Run(0.02f);
-        LevelController.lc.EndRun();
-        Assert.Null(MobileNativeRateUs.open);
-    }
-
     [Theory]
-    [InlineData(MNDialogResult.RATED)]
-    [InlineData(MNDialogResult.DECLINED)]
-    public void RatingOrDecliningEndsTheRatePrompts(MNDialogResult answer) {
+    [InlineData(MNDialogResult.RATED, true, 5)]
+    [InlineData(MNDialogResult.DECLINED, true, 5)]
+    [InlineData(MNDialogResult.REMIND, false, 0)]
+    public void FromTheFifthSessionARunEndWithoutAnAdAsksForARatingUntilAnswered(MNDialogResult answer, bool rated, int sessions) {
         Play.Gameplay(setup: () => Controller.control.sessionCount = 5);
         LevelController.lc.EndRun();
         MobileNativeRateUs.open.Answer(answer);
-        Assert.True(Play.Saved.hasRated);
+        Assert.Equal(rated, Play.Saved.hasRated);
+        Assert.Equal(sessions, Play.Saved.sessionCount);
         Host.Load(Scenes.Gameplay);
         Play.Run(0.02f);
         LevelController.lc.EndRun();

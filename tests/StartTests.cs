@@ -13,8 +13,10 @@ public class StartTests {
 
     [Fact]
     public void OfflineStartSetsAllFourChecksAndOpensTheMenu() {
-        Play.Start();
-        Assert.True(Play.Until(() => Play.Scene == Scenes.Menu));
+        using (Play.Network(Play.Web.Refuses)) {
+            Play.Start();
+            Assert.True(Play.Until(() => Play.Scene == Scenes.Menu));
+        }
         Assert.True(Connections.adsCheck && Connections.purchasingCheck && Connections.gameAccountCheck && Connections.playfabCheck);
         Assert.False(Connections.check.internetConnection);
         Assert.False(Advertisement.isInitialized);
@@ -23,7 +25,7 @@ public class StartTests {
 
     [Fact]
     public void OnlineStartWaitsForEachServiceThenOpensTheMenu() {
-        using (Play.Network(answers: true)) {
+        using (Play.Network(Play.Web.Answers)) {
             Play.Start();
             Assert.True(Play.Until(() => Play.Scene == Scenes.Menu));
         }
@@ -36,9 +38,11 @@ public class StartTests {
 
     [Fact]
     public void MenuRechecksTheStoreAndGameplayTheAds() {
-        Play.Start();
-        Assert.True(Play.Until(() => Play.Scene == Scenes.Menu));
-        using (Play.Network(answers: true)) {
+        using (Play.Network(Play.Web.Refuses)) {
+            Play.Start();
+            Assert.True(Play.Until(() => Play.Scene == Scenes.Menu));
+        }
+        using (Play.Network(Play.Web.Answers)) {
             Host.Load(Scenes.Menu);
             Assert.True(Play.Until(() => UnityIAPManager.manager.IsInitialized()));
             Assert.False(Advertisement.isInitialized);
@@ -141,7 +145,7 @@ public class StartTests {
 
     [Fact]
     public void LoadingScreenShowsANewTipEachTimeAndFourCaptions() {
-        using (Play.Network(answers: false)) {
+        using (Play.Network(Play.Web.Holds)) {
             Play.Start();
             Text tip = Play.Find<Text>("Tip"), caption = Play.Find<Text>("Loading");
             Assert.Equal("Creating Menu...", caption.text);
