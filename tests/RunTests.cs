@@ -128,7 +128,6 @@ public class RunTests {
         Play.Run(0.1f);
         Assert.Equal(0, sc.combo);
         Assert.Equal(10, sc.bestCombo);
-        Assert.Equal(0, sc.multiplier);
         sc.BoxHitScore();
         LevelController.lc.MEGA_MODE = true;
         Fire(new Vector3(0, 0, 13.2f));

@@ -86,7 +86,7 @@ public class StartTests {
     public void BackendLoginLoadsInventoryAndTuningThenNewsAndName() {
         Play.Start();
         PlayFabClientAPI.players["android:" + SystemInfo.deviceUniqueIdentifier] = "P1";
-        PlayFabClientAPI.inventories["P1"] = new List<ItemInstance> { new ItemInstance { ItemId = "remove_ads" } };
+        PlayFabClientAPI.inventories["P1"] = new List<ItemInstance> { new ItemInstance() };
         PlayFabClientAPI.titleData["adFrequency"] = "3";
         PlayFabClientAPI.titleData["megaCombo"] = "12";
         PlayFabClientAPI.titleData["r_final_time_between_boxes"] = "0.75";

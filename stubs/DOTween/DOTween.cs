@@ -91,17 +91,10 @@ namespace DG.Tweening {
             return t;
         }
 
-        public static int DOKill(this Component target, bool complete = false) {
-            int killed = 0;
-            foreach (Tween t in DOTweenComponent.tweens.ToArray()) {
-                if (t.dead || !ReferenceEquals(t.target, target)) continue;
-                t.dead = true;
-                killed++;
-                if (!complete || t.target == null) continue;
-                t.apply(1);
-                if (t.onComplete != null) t.onComplete();
-            }
-            return killed;
+        // Stops the target's tweens where they are, without completing them.
+        public static void DOKill(this Component target) {
+            foreach (Tween t in DOTweenComponent.tweens)
+                if (ReferenceEquals(t.target, target)) t.dead = true;
         }
 
         public static Tween DOScale(this Transform t, float end, float duration) {
@@ -110,19 +103,18 @@ namespace DG.Tweening {
         }
 
         public static Tween DOMoveX(this Transform t, float end, float duration, bool snapping) {
-            return Move(t, 0, end, duration, snapping);
+            return Move(t, 0, end, duration);
         }
 
         public static Tween DOMoveY(this Transform t, float end, float duration) {
-            return Move(t, 1, end, duration, false);
+            return Move(t, 1, end, duration);
         }
 
-        static Tween Move(Transform t, int axis, float end, float duration, bool snapping) {
+        static Tween Move(Transform t, int axis, float end, float duration) {
             float from = t.position[axis];
             return Make(t, duration, true, e => {
                 Vector3 p = t.position;
                 p[axis] = Mathf.Lerp(from, end, e);
-                if (snapping) p[axis] = Mathf.RoundToInt(p[axis]);
                 t.position = p;
             });
         }

@@ -26,10 +26,10 @@ namespace PlayFab.ClientModels {
         public bool NewlyCreated;
     }
 
-    public class CatalogItem { public string ItemId; }
-    public class StoreItem { public string ItemId; }
-    public class ItemInstance { public string ItemId; }
-    public class StartPurchaseResult { public string OrderId; }
+    public class CatalogItem { }
+    public class StoreItem { }
+    public class ItemInstance { }
+    public class StartPurchaseResult { }
     public class TitleNewsItem { public string Title, Body; }
 
     public class GetCatalogItemsRequest { public string CatalogVersion; }

@@ -7,10 +7,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing {
 
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, UserCancelled, Unknown }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public interface IStoreExtension { }
 
@@ -52,7 +52,6 @@ namespace UnityEngine.Purchasing {
 
     public class ProductDefinition {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata {
@@ -89,7 +88,7 @@ namespace UnityEngine.Purchasing {
         public void SetPublicKey(string key) { }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs) {
-            products.Add(new ProductDefinition { id = id, type = type });
+            products.Add(new ProductDefinition { id = id });
             return this;
         }
     }

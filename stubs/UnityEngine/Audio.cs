@@ -7,9 +7,7 @@ namespace UnityEngine {
 
     public class AudioClip : Object {
         float[] data = new float[0];
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
+        internal int samples, channels, frequency;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) {
             return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, data = new float[lengthSamples * channels] };
@@ -51,7 +49,7 @@ namespace UnityEngine {
 namespace UnityEngine.Audio {
 
     public class AudioMixer : Object {
-        public AudioMixerSnapshot current { get; internal set; }
+        internal AudioMixerSnapshot current;
     }
 
     public class AudioMixerSnapshot : Object {

@@ -43,7 +43,7 @@ namespace UnityEngine {
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch {
         public TouchPhase phase;
@@ -66,7 +66,7 @@ namespace UnityEngine {
         }
     }
 
-    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, LinuxPlayer }
 
     public static class Application {
         public static string persistentDataPath { get; internal set; } = ".";

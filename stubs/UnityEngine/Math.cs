@@ -12,10 +12,6 @@ namespace UnityEngine {
 
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
     }
 
     public struct Vector3 {
@@ -51,8 +47,6 @@ namespace UnityEngine {
             t = Mathf.Clamp01(t);
             return a + (b - a) * t;
         }
-
-        public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
 
     public struct Quaternion {
@@ -97,8 +91,6 @@ namespace UnityEngine {
         public static Quaternion Euler(Vector3 e) {
             return AngleAxis(e.y, new Vector3(0, 1, 0)) * AngleAxis(e.x, new Vector3(1, 0, 0)) * AngleAxis(e.z, new Vector3(0, 0, 1));
         }
-
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
 
         public Vector3 eulerAngles {
             get {
@@ -179,8 +171,6 @@ namespace UnityEngine {
         static System.Random generator = new System.Random();
 
         public static void InitState(int seed) { generator = new System.Random(seed); }
-
-        public static float value { get { return (float)generator.NextDouble(); } }
 
         // The int form leaves out its max, the float form takes it in.
         public static int Range(int min, int max) {

@@ -65,8 +65,6 @@ namespace UnityEngine {
         [NonSerialized] internal bool active = true, kept, asset;
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components) {
             this.name = name;
             transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();

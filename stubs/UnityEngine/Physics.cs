@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine {
 
-    public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
+    public enum RigidbodyConstraints { None }
 
     public class Rigidbody : Component {
         public Vector3 velocity, angularVelocity;

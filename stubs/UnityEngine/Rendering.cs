@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 
-    public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
+    public enum DepthTextureMode { None, Depth }
 
     public class Camera : Behaviour {
         public Color backgroundColor;
@@ -36,7 +36,7 @@ namespace UnityEngine {
         public Material(string name) { this.name = name; }
 
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
+        internal float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
     }
 
     public class Mesh : Object {

@@ -25,7 +25,7 @@ namespace UnityEngine.Events {
 
 namespace UnityEngine.SceneManagement {
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene {
         public int buildIndex { get; internal set; }
