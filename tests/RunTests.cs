@@ -201,7 +201,10 @@ public class RunTests {
     [Fact]
     public void APlainBoxAtTheStartLineEndsTheRunOnTheEndPanel() {
         Play.Gameplay();
+        GooglePlayGames.PlayGamesPlatform.acceptedUser = "ann";
+        Controller.control.StartGooglePlayServices();
         Assert.True(Play.Until(() => LevelController.lc.RUNENDED, 10));
+        Assert.Contains("Google Play: score 0 to LEADERBOARD_SCORE_ID", Play.log.ToString());
         Assert.Equal(1, Controller.control.adCounter);
         Assert.Equal(1, Play.Saved.adCounter);
         Assert.Equal("0", ScoreController.sc.EPScoreText.text);

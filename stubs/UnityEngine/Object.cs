@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine's object model (Object, GameObject, Component, Behaviour,
 // ScriptableObject): a plain version that runs the game's scripts here, not the engine itself.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine {
 
