@@ -75,17 +75,8 @@ namespace UnityEngine {
             }
         }
 
-        static List<T> Live<T>() where T : Component {
-            var found = new List<T>();
-            foreach (GameObject go in World.objects)
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is T t && !c.destroyed) found.Add(t);
-            return found;
-        }
-
         static void Step(float h) {
-            foreach (Rigidbody rb in Live<Rigidbody>()) {
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>()) {
                 if (!rb.isKinematic) {
                     if (rb.useGravity) rb.velocity.y += gravity * h;
                     rb.velocity += rb.force / rb.mass * h;
@@ -98,7 +89,7 @@ namespace UnityEngine {
                 else rb.moved = Vector3.zero;
                 rb.force = rb.torque = Vector3.zero;
             }
-            Collider[] colliders = Live<Collider>().Where(c => c.enabled).ToArray();
+            Collider[] colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
             var current = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Length; i++) {
                 for (int j = i + 1; j < colliders.Length; j++) {
@@ -110,14 +101,14 @@ namespace UnityEngine {
                     current.Add((a, b));
                     if (a.isTrigger || b.isTrigger) {
                         if (!isNew) continue;
-                        Send(a, "OnTriggerEnter", b);
-                        Send(b, "OnTriggerEnter", a);
+                        World.Send(a.gameObject, "OnTriggerEnter", b);
+                        World.Send(b.gameObject, "OnTriggerEnter", a);
                         continue;
                     }
                     Separate(a, ra, b, rb);
                     string message = isNew ? "OnCollisionEnter" : "OnCollisionStay";
-                    Send(a, message, new Collision { collider = b });
-                    Send(b, message, new Collision { collider = a });
+                    World.Send(a.gameObject, message, new Collision { collider = b });
+                    World.Send(b.gameObject, message, new Collision { collider = a });
                 }
             }
             contacts = current;
@@ -158,11 +149,6 @@ namespace UnityEngine {
             p[axis] += distance;
             body.transform.position = p;
             if (body.velocity[axis] * distance < 0) body.velocity[axis] = 0;
-        }
-
-        static void Send(Collider to, string message, object about) {
-            foreach (Component c in to.gameObject.components.ToArray())
-                if (c is MonoBehaviour && !c.destroyed) World.Call(c, message, about);
         }
 
         internal static void Reset() {
