@@ -47,6 +47,11 @@ public static class Scenes {
         return Ui(name, parent).gameObject.AddComponent<T>();
     }
 
+    static GameObject At(RectTransform t, float x, float y) {
+        t.anchoredPosition = new Vector2(x, y);
+        return t.gameObject;
+    }
+
     static Text Label(string name, Transform parent = null, string text = "") {
         Text t = Ui<Text>(name, parent);
         t.text = text;
@@ -142,6 +147,7 @@ public static class Scenes {
         controls.splatPS = Make<ParticleSystem>("Splat", cube.transform);
         controls.playfabIDText = Label("PlayFabID", canvas, "ID");
         controls.versionText = Label("Version", canvas, "v1.0");
+        controls.playfabIDText.enabled = controls.versionText.enabled = false;
         controls.restoreButtonText = Label("Restore", canvas, "Restore Purchases");
         controls.green = new Color(0.3f, 0.8f, 0.3f);
         controls.orange = new Color(1, 0.6f, 0.2f);
@@ -186,7 +192,7 @@ public static class Scenes {
     }
 
     static void BuildGameplay() {
-        Color[] colours = { new Color(1, 0.5f, 0.1f), new Color(1, 0.2f, 0.2f), new Color(0.6f, 0.3f, 0.8f), new Color(0.3f, 0.5f, 1), new Color(0.3f, 0.8f, 0.3f) };
+        Color[] colours = { new Color(1, 0.2f, 0.2f), new Color(1, 0.5f, 0.1f), new Color(0.6f, 0.3f, 0.8f), new Color(0.3f, 0.5f, 1), new Color(0.3f, 0.8f, 0.3f) };
         Material[] paints = new Material[5];
         string[] names = { "Red", "Orange", "Purple", "Blue", "Green" };
         for (int i = 0; i < 5; i++) paints[i] = Paint(names[i], colours[i]);
@@ -220,18 +226,22 @@ public static class Scenes {
         change.changeTime = 0.5f;
         change.ColourList = colours;
         TestAudioInspector bar = Make<TestAudioInspector>("AudioFX", change.transform);
+        bar.audio = MusicController.mc.audioSource;
         bar.multiplier = 10;
         bar.max = 2;
         bar.hasMax = true;
 
         EndPanel end = level.endPanel = Ui<EndPanel>("EndPanel", canvas);
-        end.header = Ui("Header", end.transform).gameObject;
-        end.retryButton = (retry = Press("RetryButton", end.transform, () => end.HideEndPanel(Gameplay))).gameObject;
-        end.menuButton = (menu = Press("MenuButton", end.transform, () => end.HideEndPanel(Menu))).gameObject;
-        end.LBButton = Ui("LBButton", end.transform).gameObject;
-        end.retryShadow = Ui("RetryShadow", end.transform).gameObject;
-        end.menuShadow = Ui("MenuShadow", end.transform).gameObject;
-        end.LBShadow = Ui("LBShadow", end.transform).gameObject;
+        // Off, and laid out where HideEndPanel sends it, so that ShowEndPanel slides it in.
+        retry = Press("RetryButton", end.transform, () => end.HideEndPanel(Gameplay));
+        menu = Press("MenuButton", end.transform, () => end.HideEndPanel(Menu));
+        end.header = At(Ui("Header", end.transform), 0, 300);
+        end.retryButton = At((RectTransform)retry.transform, 400, 0);
+        end.menuButton = At((RectTransform)menu.transform, -200, 0);
+        end.LBButton = At(Ui("LBButton", end.transform), 0, -300);
+        end.retryShadow = At(Ui("RetryShadow", end.transform), 1015, 0);
+        end.menuShadow = At(Ui("MenuShadow", end.transform), -958, 0);
+        end.LBShadow = At(Ui("LBShadow", end.transform), 0, -923.9f);
         end.scoreLabel = Label("ScoreLabel", end.transform, "Score");
         end.scoreText = score.EPScoreText = Label("EndScore", end.transform);
         end.comboLabel = Label("ComboLabel", end.transform, "Best Combo");
@@ -239,6 +249,7 @@ public static class Scenes {
         end.megaComboLabel = Label("MegaComboLabel", end.transform, "Mega Combo");
         end.megaComboText = score.EPMegaComboText = Label("EndMegaCombo", end.transform);
         end.SSThumb = Ui<Image>("Thumbnail", end.transform);
+        end.gameObject.SetActive(false);
 
         RectTransform adRoot = Ui("AdPanel", canvas);
         adRoot.gameObject.SetActive(false);
@@ -299,7 +310,7 @@ public static class Scenes {
         }
         level.colorBlocks = blocks;
         BoxCollider start = Make<StartTrigger>("StartTrigger").gameObject.AddComponent<BoxCollider>();
-        start.transform.position = new Vector3(0, 0.5f, -5);
+        start.transform.position = new Vector3(0, 0.5f, -7);
         start.size = new Vector3(7.5f, 2, 0.5f);
         start.isTrigger = true;
         BoxCollider far = Make<End>("End").gameObject.AddComponent<BoxCollider>();

@@ -127,9 +127,6 @@ public class EffectsTests {
         Host.Load(Scenes.Gameplay);
         TestAudioInspector inspector = Object.FindObjectOfType<TestAudioInspector>();
         inspector.hasMax = false;
-        Play.Run(1);
-        Assert.True(inspector.transform.localScale.y < 0.1f);
-        inspector.audio = MusicController.mc.audioSource;
         Play.Run(3);
         Assert.Equal(2 * 0.2f / Mathf.Sqrt(2) * inspector.multiplier, inspector.transform.localScale.y, 1);
     }
@@ -151,10 +148,10 @@ public class EffectsTests {
     [Fact]
     public void RecordingStopsWithTheScoreAndTheShareScreenOpens() {
         Play.Gameplay();
-        Assert.False(Everyplay.IsSupported());
+        Assert.Equal(new[] { "max minutes 5", "start recording" }, Everyplay.asked);
         ScoreController.sc.score = 12345;
         LevelController.lc.EndRun();
-        Assert.Equal(new[] { "metadata Score = 12,345", "stop recording" }, Everyplay.asked);
+        Assert.Equal(new[] { "metadata Score = 12,345", "stop recording" }, Everyplay.asked.Skip(2));
         Host.Load(Scenes.Menu);
         Play.Run(0.02f);
         CanvasController.cc.ShowShareScreen();

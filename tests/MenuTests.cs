@@ -14,6 +14,7 @@ public class MenuTests {
         Play.Menu();
         Play.Run(1.1f);
         MenuControls cube = Object.FindObjectOfType<MenuControls>();
+        Assert.False(cube.playfabIDText.enabled || cube.versionText.enabled);
         Scenes.Tap(Scenes.left);
         Assert.Equal(cube.lightBlue, cube.splatPS.startColor);
         Assert.True(cube.playfabIDText.enabled && cube.versionText.enabled);
@@ -176,6 +177,10 @@ public class MenuTests {
         Assert.True(Controller.control.removeAds);
         Assert.True(Play.Saved.removeAds);
         Assert.Equal("Purchased", button.t.text);
+        Play.Run(0.02f);
+        int logged = Play.log.ToString().Length;
+        Scenes.Tap(button.GetComponent<Button>());
+        Assert.DoesNotContain("Purchasing product", Play.log.ToString().Substring(logged));
     }
 
     [Fact]

@@ -175,6 +175,7 @@ public class RunTests {
     public void ComboTargetStartsMegaModeAndABoxAtTheStartLineEndsIt() {
         Play.Gameplay(setup: () => Controller.control.megaComboTarget = 3);
         Play.Run(2.1f);
+        Host.Press("s");
         ScoreController sc = ScoreController.sc;
         LevelController lc = LevelController.lc;
         for (int i = 0; i < 3; i++) sc.BoxHitScore();
@@ -185,11 +186,14 @@ public class RunTests {
         Assert.Equal(Color.black, Camera.main.backgroundColor, new ColourMatch());
         Assert.Same(lc.MM_Color_Block, lc.colorBlocks[0].GetComponent<MeshRenderer>().material);
 
-        PoolController.pc.boxes[0].Deploy(PoolController.pc.redMat, PoolController.pc.redCol, Player.p.transform.position);
-        Play.Run(0.04f);
+        Box first = null;
+        Assert.True(Play.Until(() => (first = Boxes.FirstOrDefault(b => b.mega && b.bc.enabled)) != null, 3));
+        Assert.NotEqual(-2.8f, first.transform.position.x);
+        Play.MoveTo(first.transform.position.x);
+        Assert.True(Play.Until(() => first.transform.position.z < -4, 5));
+        Host.Press("s");
+        Assert.True(Play.Until(() => sc.megaCombo == 1, 0.5f));
         Assert.Equal(1330, sc.score);
-        Assert.True(Play.Until(() => Boxes.Any(b => b.mega && b.bc.enabled), 3));
-        Assert.All(Boxes.Where(b => b.bc.enabled), b => Assert.NotEqual(-2.8f, b.transform.position.x));
         int mega = 0;
         Assert.True(Play.Until(() => { if (lc.MEGA_MODE) mega = sc.megaCombo; return !lc.MEGA_MODE; }, 10));
         Assert.Equal(330 + 2000 * mega, sc.score);
@@ -303,7 +307,10 @@ public class RunTests {
     [Fact]
     public void EndPanelSlidesOutToTheChosenScene() {
         Play.Gameplay();
+        Play.Run(1);
+        Assert.False(LevelController.lc.endPanel.gameObject.activeSelf);
         LevelController.lc.endPanel.ShowEndPanel();
+        Assert.True(LevelController.lc.endPanel.gameObject.activeSelf);
         Assert.True(Camera.main.GetComponent<CC_AnalogTV>().enabled && Camera.main.GetComponent<CC_FastVignette>().enabled);
         Play.Run(0.5f);
         Scenes.Tap(Scenes.menu);
@@ -371,8 +378,14 @@ public class RunTests {
 
     [Fact]
     public void AutoplayMovesUnderEachQueuedBoxAndSlams() {
-        Play.Gameplay(setup: () => Object.FindObjectOfType<Controls>().ai = true);
+        Play.Gameplay(setup: () => { Object.FindObjectOfType<Controls>().ai = true; Controller.control.megaComboTarget = 3; });
         Assert.True(Play.Until(() => ScoreController.sc.score > 0, 8));
+        Assert.True(Play.Until(() => LevelController.lc.MEGA_MODE, 10));
+        Assert.True(Play.Until(() => !LevelController.lc.MEGA_MODE, 15));
+        int combo = ScoreController.sc.combo;
+        Play.Run(6);
+        Assert.True(ScoreController.sc.combo > combo);
+        Assert.Equal(0, ScoreController.sc.bestCombo);
         Assert.False(LevelController.lc.RUNENDED);
     }
 

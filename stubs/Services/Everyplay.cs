@@ -1,5 +1,5 @@
-// Stand-in for the Everyplay video recording SDK: there is no recorder here, so IsSupported answers
-// false; each call logs what it was asked.
+// Stand-in for the Everyplay video recording SDK: it is the recorder here, so IsSupported answers
+// true; each call logs what it was asked.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +11,7 @@ public static class Everyplay {
         Debug.Log("Everyplay: " + what);
     }
 
-    public static bool IsSupported() { return false; }
+    public static bool IsSupported() { return true; }
     public static void SetMaxRecordingMinutesLength(int minutes) { Ask("max minutes " + minutes); }
     public static void StartRecording() { Ask("start recording"); }
     public static void StopRecording() { Ask("stop recording"); }

@@ -12,14 +12,20 @@ namespace UnityEngine.Events {
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+        public void Invoke() {
+            foreach (UnityAction call in listeners.ToArray())
+                if (!(call.Target is Object target) || target) call();
+        }
     }
 
     public class UnityEvent<T0> {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
+        public void Invoke(T0 arg0) {
+            foreach (UnityAction<T0> call in listeners.ToArray())
+                if (!(call.Target is Object target) || target) call(arg0);
+        }
     }
 }
 
