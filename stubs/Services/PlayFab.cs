@@ -1,6 +1,7 @@
 // Stand-in for the PlayFab backend (PlayFab, PlayFab.ClientModels): a plain in-memory game server.
-// A device login answers a player id for that device, new the first time; title data, news,
-// catalog, store and inventory answer what the server holds, empty until a test puts something in.
+// A device login answers a player id for that device, new the first time; title data, news and
+// inventory answer what the server holds, empty until a test puts something in; catalog and store
+// are empty.
 using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
@@ -62,8 +63,6 @@ namespace PlayFab {
         internal static Dictionary<string, string> players = new Dictionary<string, string>();
         internal static Dictionary<string, string> titleData = new Dictionary<string, string>();
         internal static List<TitleNewsItem> news = new List<TitleNewsItem>();
-        internal static List<CatalogItem> catalog = new List<CatalogItem>();
-        internal static List<StoreItem> store = new List<StoreItem>();
         internal static Dictionary<string, List<ItemInstance>> inventories = new Dictionary<string, List<ItemInstance>>();
         internal static Dictionary<string, string> displayNames = new Dictionary<string, string>();
         internal static string session;
@@ -102,11 +101,11 @@ namespace PlayFab {
         }
 
         public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback, Action<PlayFabError> errorCallback) {
-            if (Session(errorCallback)) resultCallback(new GetCatalogItemsResult { Catalog = new List<CatalogItem>(catalog) });
+            if (Session(errorCallback)) resultCallback(new GetCatalogItemsResult { Catalog = new List<CatalogItem>() });
         }
 
         public static void GetStoreItems(GetStoreItemsRequest request, Action<GetStoreItemsResult> resultCallback, Action<PlayFabError> errorCallback) {
-            if (Session(errorCallback)) resultCallback(new GetStoreItemsResult { Store = new List<StoreItem>(store) });
+            if (Session(errorCallback)) resultCallback(new GetStoreItemsResult { Store = new List<StoreItem>() });
         }
 
         public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback, Action<PlayFabError> errorCallback) {
@@ -133,8 +132,6 @@ namespace PlayFab {
             players.Clear();
             titleData.Clear();
             news.Clear();
-            catalog.Clear();
-            store.Clear();
             inventories.Clear();
             displayNames.Clear();
             session = null;

@@ -81,10 +81,10 @@ namespace UnityEngine {
 
     public class ParticleSystem : Component {
         public Color startColor = Color.white;
-        [NonSerialized] internal int plays, emitted;
+        [NonSerialized] internal int plays;
 
         public void Play() { plays++; }
-        public void Emit(int count) { emitted += count; }
+        public void Emit(int count) { }
     }
 
     public class RenderTexture : Object {

@@ -14,8 +14,11 @@ namespace UnityEngine.Events {
         public void AddListener(UnityAction call) { listeners.Add(call); }
         public void Invoke() {
             foreach (UnityAction call in listeners.ToArray())
-                if (!(call.Target is Object target) || target) call();
+                if (Live(call)) call();
         }
+
+        // As in the engine, a listener on a destroyed object is not called.
+        internal static bool Live(Delegate call) { return !(call.Target is Object target) || target; }
     }
 
     public class UnityEvent<T0> {
@@ -24,7 +27,7 @@ namespace UnityEngine.Events {
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
         public void Invoke(T0 arg0) {
             foreach (UnityAction<T0> call in listeners.ToArray())
-                if (!(call.Target is Object target) || target) call(arg0);
+                if (UnityEvent.Live(call)) call(arg0);
         }
     }
 }
