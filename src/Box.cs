@@ -68,7 +68,7 @@ public class Box : MonoBehaviour {
             bc.material = bouncyMat;
             tr.material = megaMat;
             ps.startColor = Color.black;
-            StartCoroutine(AddSpecialBoost());
+            StartCoroutine(AddMegaBoost());
         }
         else if (chance <= Controller.control.specialChance && !LevelController.lc.MEGA_MODE && !LevelController.lc.TUTORIAL)
         {
@@ -147,7 +147,7 @@ public class Box : MonoBehaviour {
         yield return new WaitForSeconds(4f);
         bc.enabled = true;
         bc.material = regularMat;
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = Quaternion.identity;
         rb.constraints = RigidbodyConstraints.None;
         rb.velocity = Vector3.zero;
         rb.isKinematic = true;
@@ -183,7 +183,7 @@ public class Box : MonoBehaviour {
         yield return new WaitForSeconds(4f);
         bc.enabled = true;
         bc.material = regularMat;
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = Quaternion.identity;
         rb.constraints = RigidbodyConstraints.None;
         rb.velocity = Vector3.zero;
         rb.isKinematic = true;

@@ -36,6 +36,7 @@ public class ChangeColour : MonoBehaviour
 
     public void StartComboModeColours()
     {
+        sr = false;
         InvokeRepeating("ColourChange", 0, changeTime);
     }
 
@@ -49,6 +50,7 @@ public class ChangeColour : MonoBehaviour
     public void SetWhite()
     {
         CancelInvoke("ColourChange");
+        StopCoroutine("LerpColor");
         spriteColour.color = comboColor;
     }
 
@@ -65,7 +67,7 @@ public class ChangeColour : MonoBehaviour
             i = setColour;
         }
 
-        StartCoroutine(LerpColor(ColourList[i]));
+        StartCoroutine("LerpColor", ColourList[i]);
     }
 
     public IEnumerator LerpColor(Color targetCol)

@@ -23,6 +23,7 @@ public class ColorBlock : MonoBehaviour
         ps = GetComponentInChildren<ParticleSystem>();
         mr = GetComponent<MeshRenderer>();
         m = GetComponent<MeshFilter>().mesh;
+        colors = m.colors;
     }
     Color[] colors;
 
@@ -48,7 +49,7 @@ public class ColorBlock : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the field colors, which SetColor never writes because it uses a local array.
+    /// Restores the mesh colours read at Start.
     /// </summary>
     public void SetOriginalColor()
     {

@@ -37,6 +37,7 @@ public class Controls : MonoBehaviour {
 
     Sequence leftSequence;
     Sequence rightSequence;
+    Tween slide;
 
     /// <summary>
     /// Static, so queued target positions are shared by all instances and survive scene loads.
@@ -223,6 +224,9 @@ public class Controls : MonoBehaviour {
 
 	public void MoveLeft() {
 
+        // A slide still running ends in its lane first, so each step starts from a lane.
+        if (slide != null) slide.Complete();
+
         // Teleporter
         if(transform.position.x < -2.0f) {
 
@@ -248,14 +252,16 @@ public class Controls : MonoBehaviour {
 
         }
 
-            transform.DOMoveX ((transform.position.x - gap), 0.2f, false);
-            transform.DORotate(new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z + 90),
+            slide = transform.DOMoveX ((transform.position.x - gap), 0.2f, false);
+            transform.DORotate(new Vector3(0, 0, 90),
                 0.2f, RotateMode.LocalAxisAdd);
 
 
 	}
 
 	public void MoveRight() {   
+
+        if (slide != null) slide.Complete();
 
         if (transform.position.x > 2.0f) {
 
@@ -278,8 +284,8 @@ public class Controls : MonoBehaviour {
 
         }
 
-            transform.DOMoveX((transform.position.x + gap), 0.2f, false);
-            transform.DORotate(new Vector3(transform.localRotation.x, transform.localRotation.y, transform.localRotation.z - 90),
+            slide = transform.DOMoveX((transform.position.x + gap), 0.2f, false);
+            transform.DORotate(new Vector3(0, 0, -90),
                 0.2f, RotateMode.LocalAxisAdd);
 
 	}

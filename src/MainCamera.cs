@@ -83,10 +83,14 @@ public class MainCamera : MonoBehaviour {
         // The physics step scales with time: at 0.2 it is 0.004 s, which keeps 50 physics steps
         // per real second.
         Time.fixedDeltaTime = 0.02f * Time.timeScale;
-        // Real-time wait, so slow motion lasts 1 s. A scaled wait would last 5 s.
+        // Real-time wait, so slow motion lasts 1 s. A scaled wait would last 5 s. A pause or the
+        // retry's slow motion begun meanwhile keeps its own time scale.
         yield return new WaitForSecondsRealtime(1);
-        Time.timeScale = 1f;
-        Time.fixedDeltaTime = 0.02f * Time.timeScale;
+        if (Time.timeScale == .2f)
+        {
+            Time.timeScale = 1f;
+            Time.fixedDeltaTime = 0.02f * Time.timeScale;
+        }
     }
 
 	public void StartCameraShakeNoSlowMo()

@@ -33,9 +33,11 @@ public class PlayFabManager : MonoBehaviour {
         var request = new GetTitleNewsRequest();
         PlayFabClientAPI.GetTitleNews(request, result => {
             Debug.Log("Successfully got news");
-            // Only the first news item is used; an empty list would throw inside the callback.
-            title.text = result.News[0].Title;
-            body.text = result.News[0].Body;
+            // Only the first news item is used, when there is one.
+            if (result.News.Count > 0) {
+                title.text = result.News[0].Title;
+                body.text = result.News[0].Body;
+            }
 
 
         }, error => {

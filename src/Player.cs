@@ -63,7 +63,7 @@ public class Player : MonoBehaviour {
 
     public void SmashDown()
     {
-        transform.localRotation = new Quaternion(0, 0, 0, 0);
+        transform.localRotation = Quaternion.identity;
         // Dividing by timeScale keeps the push the same during slow motion. At timeScale 0.5 the
         // force doubles. A timeScale of 0 would divide by zero.
         rb.AddForce(new Vector3(0f, smashForce * (1f / Time.timeScale), 0f));

@@ -78,16 +78,16 @@ public class ScoreController : MonoBehaviour
     {
         if (combo == 0 || LevelController.lc.TUTORIAL) { return; };
            
-        multiplier = 0;
+        multiplier = 1;
 
         if (combo > bestCombo) { bestCombo = combo; };
         resettableCombo = 0;
+        comboBreakText.text = string.Format("{0}", combo);
         combo = 0;
 
         scoreText.text = string.Format("{0}", score);
         comboText.text = string.Format("{0}", combo);
         comboBreakFXBox.gameObject.SetActive(true);
-        comboBreakText.text = string.Format("{0}", combo);
 
         comboBreakFXBox.DORotate(new Vector3(0, 0, 180), 1f, RotateMode.LocalAxisAdd);
         comboBreakFXBox.GetComponent<Image>().DOFade(0, 1f).OnComplete(BreakComboCompleteFX);
@@ -106,7 +106,7 @@ public class ScoreController : MonoBehaviour
         combo += 1; resettableCombo +=1;
         
         scoreText.text = string.Format("{0:n0}",score);
-        scoreText.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        scoreText.transform.localRotation = Quaternion.identity;
         scoreText.transform.DOKill();
         scoreText.transform.DORotate(new Vector3(360,0,0), .3f, RotateMode.LocalAxisAdd);
 
@@ -150,7 +150,7 @@ public class ScoreController : MonoBehaviour
 
         score += megaCombo * 1000;
         scoreText.text = string.Format("{0:n0}", score);
-        scoreText.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        scoreText.transform.localRotation = Quaternion.identity;
         scoreText.transform.DOKill();
         scoreText.transform.DORotate(new Vector3(360, 0, 0), .3f, RotateMode.FastBeyond360);
 
@@ -206,7 +206,7 @@ public class ScoreController : MonoBehaviour
     private void ReportLeaderboardScores () {
        
         Social.ReportScore (Mathf.RoundToInt (score), "LEADERBOARD_SCORE_ID", success => {});
-        Social.ReportScore (combo, "LEADERBOARD_COMBO_ID", success => {});
+        Social.ReportScore (bestCombo, "LEADERBOARD_COMBO_ID", success => {});
         Social.ReportScore (bestMegaCombo, "LEADERBOARD_MEGA_COMBO_ID", success => {});
     }
 
@@ -329,6 +329,7 @@ public class ScoreController : MonoBehaviour
 	{
 		circle.transform.position = position;
 		circle.gameObject.SetActive (true);
+		circle.GetComponent<Image> ().DOFade (1, 0);
 		circle.DOScale (1.0f, 1.0f).OnComplete (RemoveHighlightBox);
 	}
 	public void RemoveHighlightBox()

@@ -66,6 +66,11 @@ public class RunTests {
     [Fact]
     public void MovesWrapThroughTheTeleportersAtEachEdge() {
         Play.Gameplay();
+        Host.Press("a");
+        Play.Run(0.1f);
+        Host.Press("a");
+        Play.Run(0.3f);
+        Assert.Equal(-2.8f, Player.p.transform.position.x, 3);
         Play.MoveTo(2.8f);
         Assert.Equal(0, ScoreController.sc.teleports);
         Host.Press("d");
@@ -158,6 +163,14 @@ public class RunTests {
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(new Vector3(0, 1, -10), Camera.main.transform.position);
         Assert.False(LevelController.lc.RUNENDED);
+
+        PoolController.pc.boxes[0].Deploy(PoolController.pc.redMat, PoolController.pc.redCol, Player.p.transform.position);
+        Play.Run(0.1f);
+        Assert.Equal(0.2f, Time.timeScale);
+        LevelController.lc.RETRY_AVAILABLE = true;
+        LevelController.lc.EndRun();
+        Play.Run(1.2f);
+        Assert.Equal(0.1f, Time.timeScale);
     }
 
     [Fact]
@@ -207,12 +220,16 @@ public class RunTests {
         Play.Gameplay();
         GooglePlayGames.PlayGamesPlatform.acceptedUser = "ann";
         Controller.control.StartGooglePlayServices();
+        ScoreController.sc.BoxHitScore();
+        ScoreController.sc.BoxHitScore();
+        ScoreController.sc.BreakCombo();
         Assert.True(Play.Until(() => LevelController.lc.RUNENDED, 10));
-        Assert.Contains("Google Play: score 0 to LEADERBOARD_SCORE_ID", Play.log.ToString());
+        Assert.Contains("Google Play: score 210 to LEADERBOARD_SCORE_ID", Play.log.ToString());
+        Assert.Contains("Google Play: score 2 to LEADERBOARD_COMBO_ID", Play.log.ToString());
         Assert.Equal(1, Controller.control.adCounter);
         Assert.Equal(1, Play.Saved.adCounter);
-        Assert.Equal("0", ScoreController.sc.EPScoreText.text);
-        Assert.Contains("Gameplay:RegularMode:Score 0", GameAnalytics.events);
+        Assert.Equal("210", ScoreController.sc.EPScoreText.text);
+        Assert.Contains("Gameplay:RegularMode:Score 210", GameAnalytics.events);
         Assert.Contains("Gameplay:ComboMode:false", GameAnalytics.events);
         Assert.Same(MusicController.mc.endPanelSnapshot, MusicController.mc.endPanelSnapshot.audioMixer.current);
         Assert.Contains("stop recording", Everyplay.asked);

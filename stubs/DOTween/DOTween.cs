@@ -91,6 +91,11 @@ namespace DG.Tweening {
             return t;
         }
 
+        // Jumps a running tween to its end and calls its OnComplete.
+        public static void Complete(this Tween t) {
+            if (!t.dead) t.Step(t.duration - t.elapsed);
+        }
+
         // Stops the target's tweens where they are, without completing them.
         public static void DOKill(this Component target) {
             foreach (Tween t in DOTweenComponent.tweens)

@@ -16,6 +16,10 @@ namespace UnityEngine {
             return Run((IEnumerator)World.Call(this, methodName), methodName);
         }
 
+        public Coroutine StartCoroutine(string methodName, object value) {
+            return Run((IEnumerator)World.Call(this, methodName, value), methodName);
+        }
+
         Coroutine Run(IEnumerator routine, string methodName) {
             if (!gameObject.activeInHierarchy) {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
