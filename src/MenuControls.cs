@@ -35,10 +35,10 @@ public class MenuControls : MonoBehaviour {
     void Start() {
         leftArrow.transform.DOScale(1, .3f);
         rightArrow.transform.DOScale(1, .3f);
-        base.transform.DOScale(6f, 1f);
+        transform.DOScale(6f, 1f);
         // The idle breathing loop, ScaleUp and ScaleDown calling each other, starts only after the
         // intro spin ends.
-        base.transform.DORotate(new Vector3(360, 360, 0), 1, RotateMode.LocalAxisAdd).OnComplete(ScaleUp);
+        transform.DORotate(new Vector3(360, 360, 0), 1, RotateMode.LocalAxisAdd).OnComplete(ScaleUp);
         rb = GetComponent<Rigidbody>();
         // The ID stays at its editor text until a login has set one.
         if (PlayFabManager.manager.PlayFabId != string.Empty) {
@@ -47,11 +47,11 @@ public class MenuControls : MonoBehaviour {
     }
 
     void ScaleUp() {
-        base.transform.DOScale(6.1f, 2f).OnComplete(ScaleDown);
+        transform.DOScale(6.1f, 2f).OnComplete(ScaleDown);
     }
 
     public void ScaleDown() {
-        base.transform.DOScale(5.9f, 2f).OnComplete(ScaleUp);
+        transform.DOScale(5.9f, 2f).OnComplete(ScaleUp);
     }
 
     public void MoveLeft() {
