@@ -68,7 +68,7 @@ public class PoolController : MonoBehaviour
         // are deployed.
         for (int x = 0 ; x < 300 ; x++)
         {
-            Box newBox = Instantiate (box, new Vector3 (-10, -10, 0), Quaternion.identity) as Box;
+            Box newBox = Instantiate (box, new Vector3 (-10, -10, 0), Quaternion.identity);
             boxes.Add (newBox);
         }
     }
@@ -77,7 +77,7 @@ public class PoolController : MonoBehaviour
     {
         for (int x = 0 ; x < 100 ; x++)
         {
-            Pulse newPulse = Instantiate (pulse, new Vector3(-20,-10,0), Quaternion.identity) as Pulse;
+            Pulse newPulse = Instantiate (pulse, new Vector3(-20,-10,0), Quaternion.identity);
             pulses.Add (newPulse);
         }
     }
@@ -230,7 +230,6 @@ public class PoolController : MonoBehaviour
         }
         ScoreController.sc.StopCircleEffect ();
         tutBox.rb.isKinematic = false;
-        float xpos = Player.p.transform.localPosition.x;
         yield return new WaitForSecondsRealtime (4f);
         StartPractice ();
     }
