@@ -168,7 +168,7 @@ public class PlayFabManager : MonoBehaviour {
             else {
                 Debug.Log("(existing account)");
             }
-            GetCatalogPlayFab(); ;
+            GetCatalogPlayFab();
         }, (PlayFabError error) => {
             Debug.Log("Error logging in player with Device ID:");
             // A failed login still sets the check flag, so startup continues offline without
